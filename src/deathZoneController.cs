@@ -18,12 +18,12 @@ public class deathZoneController : MonoBehaviour
 
 
      /// <summary>
-     /// Trigger; only colliders tagged "Enemy" are acted on, everything else passes.
+     /// Trigger; an enemy entering it is removed whole, everything else passes.
      /// </summary>
      private void OnTriggerEnter2D(Collider2D other) {
         
         if(other.tag == "Enemy"){
-            Destroy(other);
+            Destroy(other.gameObject);
         }
 
      }
