@@ -95,6 +95,8 @@ public class enemySpawn : MonoBehaviour
     IEnumerator SpawnWave(Wave _wave)
     {
         waveActive = true;
+        // A repeated wave counts its spawns from zero again.
+        _wave.enemiesSpawned = 0;
         if (_wave.immunityThisWave != magicType.none)
         {
             // These assignments change the prefab assets themselves, so the immunity carries over
