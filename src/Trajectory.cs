@@ -10,7 +10,8 @@ public class Trajectory : MonoBehaviour
     public int dotsNumber;
     public float dotSpacing;
 
-    private GameObject[] dots;
+    // Empty until the first drag, since a shot can be released before its drag starts.
+    private GameObject[] dots = new GameObject[0];
 
     public void prepareDots()
     {
