@@ -19,8 +19,7 @@ public static class Host
     public static void Start(int? seed)
     {
         if (seed != null) UnityEngine.Random.InitState(seed.Value);
-        Scenes.Register();
-        Engine.LoadScene(0);
+        Engine.Start(Scenes.All);
     }
 
     public static void Down(float x, float y) => Touch(TouchPhase.Began, new Vector2(x, y));

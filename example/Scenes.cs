@@ -15,7 +15,7 @@ public static class Scenes
 {
     public static int current;
 
-    public static void Register() => Engine.scenes = new Action[] { Title, Game, GameOver };
+    public static Action[] All => new Action[] { Title, Game, GameOver };
 
     static void Title()
     {
@@ -70,7 +70,7 @@ public static class Scenes
         tower.healthSlider = Make("towerHealth", -7, 4.5f, towerObject.transform).AddComponent<Slider>();
         tower.Sound("damageSound", "towerHit");
         Box(Make("ground", 0, -0.5f), 40, 1, false).layer = LayerMask.NameToLayer("ground");
-        Box(Make("deathZone", 11.9f, 5), 4.2f, 9.8f, true).AddComponent<deathZoneController>();
+        Box(Make("deathZone", 12.5f, 5), 4, 9.8f, true).AddComponent<deathZoneController>();
 
         GameObject money = new GameObject("money");
         money.AddComponent<TextMeshProUGUI>();

@@ -12,8 +12,7 @@ namespace UnityEngine
 {
     public static class Engine
     {
-        /// <summary>The host's scene builders, by build index.</summary>
-        public static Action[] scenes;
+        static Action[] scenes;
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static int pendingScene = -1;
         static readonly List<(Object target, float due)> destroys = new List<(Object, float)>();
@@ -21,6 +20,15 @@ namespace UnityEngine
         static HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
         static int frame;
+
+        /// <summary>Starts the player with the host's scene builders, by build index, at scene 0 and time 0.</summary>
+        public static void Start(params Action[] sceneBuilders)
+        {
+            scenes = sceneBuilders;
+            Time.time = frame = 0;
+            Input.touch = null;
+            LoadScene(0);
+        }
 
         /// <summary>Replaces the scene with the host's scene of that index, then runs Awake on it.</summary>
         public static void LoadScene(int index)
