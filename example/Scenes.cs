@@ -70,7 +70,7 @@ public static class Scenes
         tower.healthSlider = Make("towerHealth", -7, 4.5f, towerObject.transform).AddComponent<Slider>();
         tower.Sound("damageSound", "towerHit");
         Box(Make("ground", 0, -0.5f), 40, 1, false).layer = LayerMask.NameToLayer("ground");
-        Box(Make("deathZone", 12.5f, 5), 4, 9.8f, true).AddComponent<deathZoneController>();
+        Box(Make("deathZone", 11.8f, 5), 4, 9.8f, true).AddComponent<deathZoneController>();
 
         GameObject money = new GameObject("money");
         money.AddComponent<TextMeshProUGUI>();
@@ -109,7 +109,7 @@ public static class Scenes
 
     static void Spawner()
     {
-        enemySpawn spawner = Make("enemySpawner", 9, -1.5f).AddComponent<enemySpawn>();
+        enemySpawn spawner = Make("enemySpawner", 8.5f, -1.5f).AddComponent<enemySpawn>();
         spawner.enemySpawnPoint = Make("spawnPoint", 9, 1.5f).transform;
         spawner.waveCooldown = 5;
         spawner.Sound("newWaveSound", "newWave");
