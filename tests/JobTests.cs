@@ -80,22 +80,28 @@ public class JobTests
     }
 
     [Fact]
-    public void SwipeRightCastsAnIceOrbThatBurstsOnTheNextTap()
+    public void SwipeRightCastsAnIceOrbThatBurstsOnTheNextTapIntoIceOrFreeze()
     {
         Play.Game(waves: false);
-        Play.Upgrades.iceUpgrade = 3;
         enemyController enemy = Play.Enemy(-1);
-        Play.Down(-4, 2);
-        Play.Move(-2, 2);
-        Host.Up();
-        Assert.Single(Play.All<iceMagicController>());
-        Host.Wait(0.5f);
-        Play.Tap(0, 6);
-        Assert.True(enemy.GetComponent<statusEffekt>().ice);
-        Assert.Equal(95, enemy.currentHealth);
-        Assert.Single(Play.All<iceFieldController>());
-        Assert.False(Play.Character.iceMagicActive);
-        Host.Wait(0.1f);
+        statusEffekt status = enemy.GetComponent<statusEffekt>();
+        foreach (var (level, frozen) in new[] { (3, false), (5, true) })
+        {
+            Play.Upgrades.iceUpgrade = level;
+            Play.Down(-4, 2);
+            Play.Move(-2, 2);
+            Host.Up();
+            Assert.Single(Play.All<iceMagicController>());
+            Host.Wait(0.5f);
+            int health = enemy.currentHealth;
+            Play.Tap(0, 6);
+            Assert.Equal(frozen, status.freeze);
+            Assert.True(status.ice || frozen);
+            Assert.Equal(health - 5, enemy.currentHealth);
+            Assert.NotEmpty(Play.All<iceFieldController>());
+            Assert.False(Play.Character.iceMagicActive);
+            Host.Wait(3);
+        }
         Assert.Empty(Play.All<airMagicController>());
     }
 

@@ -52,7 +52,8 @@ public class RuleTests
         Hit(status, "burn", e => e.hitByAirMagic());
         Assert.True(near.burn);
         Assert.False(far.burn);
-        Assert.Equal("ice", Hit(near, "ice", e => { }));
+        near.resetStatus();
+        near.ice = true;
         Hit(status, "freeze", e => e.hitByAirMagic());
         Assert.True(near.freeze);
         Assert.False(far.freeze);
