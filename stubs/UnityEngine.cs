@@ -263,7 +263,7 @@ namespace UnityEngine
 
     public struct LayerMask
     {
-        static readonly string[] layers = { "Default", "TransparentFX", "Ignore Raycast", null, "Water", "UI", "enemy", "ground" };
+        static readonly string[] layers = { "Default", "enemy", "ground" };
         public static int NameToLayer(string layerName) => Array.IndexOf(layers, layerName);
     }
 }

@@ -44,6 +44,7 @@ public class JobTests
         towerController tower = Play.Get<towerController>("tower");
         Assert.True(Play.WaitUntil(() => tower.currentHealth < 100, 40));
         Assert.Equal(tower.currentHealth, tower.healthSlider.value);
+        Assert.True(tower.GetComponent<Animator>().GetBool("hit"));
         tower.currentHealth = 1;
         Assert.True(Play.WaitUntil(() => Scenes.current == 2, 40));
     }
