@@ -58,6 +58,7 @@ public static class Host
     public static void Command(string line)
     {
         string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        string name = string.Join(" ", words.Skip(1));
         try
         {
             switch (words.FirstOrDefault())
@@ -67,7 +68,7 @@ public static class Host
                 case "move": Move(Number(words[1]), Number(words[2])); break;
                 case "up": Up(); break;
                 case "wait": Wait(Number(words[1])); break;
-                case "click": if (!Click(string.Join(" ", words.Skip(1)))) Console.WriteLine("no object to click named " + string.Join(" ", words.Skip(1))); break;
+                case "click": if (!Click(name)) Console.WriteLine("no object to click named " + name); break;
                 case "show": Console.Write(Show()); break;
                 default: Console.WriteLine("unknown command: " + line); break;
             }
@@ -85,11 +86,10 @@ public static class Host
         if (Find<TMP_Text>("money") is TMP_Text money) s.Append("money " + money.text + "\n");
         foreach (fade banner in UnityEngine.Object.FindObjectsOfType<fade>()) s.Append("banner " + banner.text.text?.Replace(" \n ", " ") + "\n");
         if (Find<towerController>("tower") is towerController tower) s.Append($"tower health {tower.healthSlider.value}/{tower.healthSlider.maxValue}\n");
-        foreach (string name in new[] { "airButton", "fireButton", "iceButton", "earthButton" }.Where(n => GameObject.Find(n) != null))
+        foreach (GameObject button in new[] { "airButton", "fireButton", "iceButton", "earthButton" }.Select(GameObject.Find).Where(b => b != null))
         {
-            GameObject button = GameObject.Find(name);
             TMP_Text text = button.transform.GetChild(0).GetComponent<TMP_Text>();
-            s.Append($"{name} cooldown {(text.gameObject.activeSelf ? text.text : "-")} fill {button.GetComponent<Image>().fillAmount:0.00}\n");
+            s.Append($"{button.name} cooldown {(text.gameObject.activeSelf ? text.text : "-")} fill {button.GetComponent<Image>().fillAmount:0.00}\n");
         }
         if (GameObject.Find("newShopCanvas") != null)
         {
