@@ -1,5 +1,5 @@
 // Stand-in for the Unity player loop (UnityEngine, UnityEngine.SceneManagement): scene loads, Awake on
-// build and Instantiate, frames (physics and triggers, Start, Update, coroutines, destroys), and the touch.
+// build and Instantiate, frames (Start, physics and triggers, Update, coroutines, destroys), and the touch.
 // The host only builds the scenes, sets the touch and asks for frames.
 using System;
 using System.Collections;
@@ -57,15 +57,9 @@ namespace UnityEngine
         public static void Frame()
         {
             Time.time = ++frame * Time.deltaTime;
+            Starts();
             Physics();
-            List<MonoBehaviour> live = Object.FindObjectsOfType<MonoBehaviour>().ToList();
-            foreach (MonoBehaviour b in live)
-            {
-                if (b.started || !b.gameObject.activeInHierarchy) continue;
-                b.started = true;
-                Call(b, "Start");
-            }
-            foreach (MonoBehaviour b in live)
+            foreach (MonoBehaviour b in Object.FindObjectsOfType<MonoBehaviour>())
                 if (b.started && b.gameObject.activeInHierarchy) Call(b, "Update");
             foreach (var routine in coroutines.ToList())
             {
@@ -78,9 +72,23 @@ namespace UnityEngine
                 destroys.Remove(d);
                 DestroyNow(d.target);
             }
-            if (pendingScene >= 0) LoadScene(pendingScene);
             if (Input.touch is Touch touch)
                 Input.touch = touch.phase == TouchPhase.Ended ? null : new Touch { phase = TouchPhase.Stationary, position = touch.position };
+            if (pendingScene < 0) return;
+            // A loaded scene runs its first frame before the host can click it or show it.
+            LoadScene(pendingScene);
+            Frame();
+        }
+
+        /// <summary>Start runs once on each active script before anything else reaches it.</summary>
+        static void Starts()
+        {
+            foreach (MonoBehaviour b in Object.FindObjectsOfType<MonoBehaviour>())
+            {
+                if (b.started || !b.gameObject.activeInHierarchy) continue;
+                b.started = true;
+                Call(b, "Start");
+            }
         }
 
         static void Physics()

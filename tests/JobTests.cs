@@ -14,9 +14,13 @@ public class JobTests
         Assert.Equal(0, Scenes.current);
         Host.Click("startButton");
         Assert.Equal(1, Scenes.current);
+        // The game scene has run its first frame before it is clicked or shown.
+        Host.Click("shopClosed");
+        Assert.NotNull(GameObject.Find("shopOpened"));
         Engine.LoadScene(2);
         Host.Click("playAgainButton");
         Assert.Equal(1, Scenes.current);
+        Assert.Contains("money 150\ntower health 100/100\n", Host.Show());
         Engine.LoadScene(2);
         Host.Click("titleButton");
         Assert.Equal(0, Scenes.current);
@@ -53,10 +57,12 @@ public class JobTests
     public void TapCastsAirThatDamagesAndKnocksBack()
     {
         Play.Game(waves: false);
-        enemyController enemy = Play.Enemy(2);
         Play.Tap(2, 1.5f);
-        Assert.Single(Play.All<airMagicController>());
-        Assert.True(Play.WaitUntil(() => enemy.knockback, 2));
+        Transform gust = Play.All<airMagicController>().Single().transform;
+        Assert.True(Play.WaitUntil(() => gust.position.x > 1.5f, 2));
+        // The enemy appears in the gust's way and meets it on its first frame.
+        enemyController enemy = Play.Enemy(gust.position.x + 0.2f);
+        Assert.True(enemy.knockback);
         Assert.Equal(90, enemy.currentHealth);
         float x = enemy.transform.position.x;
         Host.Wait(0.5f);

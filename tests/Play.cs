@@ -11,15 +11,16 @@ using Xunit;
 static class Play
 {
     /// <summary>
-    /// Clicks from the title into the game and runs its first frame. Without waves no wave comes, and the
-    /// player waits until the spells, whose cooldowns count from time 0, are ready.
+    /// Clicks from the title into the game. Without waves no wave comes, and the player waits until the
+    /// spells, whose cooldowns count from time 0, are ready.
     /// </summary>
     public static void Game(bool waves = true)
     {
         Host.Start(1);
         Host.Click("startButton");
-        if (!waves) Spawner.waveCooldown = 1000;
-        Host.Wait(waves ? 0.02f : 4.1f);
+        if (waves) return;
+        Spawner.waveCooldown = 1000;
+        Host.Wait(4.1f);
     }
 
     public static T Get<T>(string name) => GameObject.Find(name).GetComponent<T>();
