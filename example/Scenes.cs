@@ -196,6 +196,9 @@ public static class Scenes
     static GameObject EarthMagic()
     {
         GameObject earth = Body(Circle(new GameObject("earth"), 0.5f), 1);
+        // A solid circle inside the trigger bounces off the ground; the trigger tells each landing.
+        CircleCollider2D solid = earth.AddComponent<CircleCollider2D>();
+        (solid.radius, solid.sharedMaterial) = (0.45f, new PhysicsMaterial2D { bounciness = 0.6f });
         earthMagicController magic = earth.AddComponent<earthMagicController>();
         (magic.earthDmg, magic.shatterParticle, magic.impactParticle) = (20, Particle("shatter"), Particle("impact"));
         magic.Set("pushForce", 2.5f);

@@ -1,5 +1,6 @@
 // Stand-in for the Unity player loop (UnityEngine, UnityEngine.SceneManagement): scene loads, Awake on
-// build and Instantiate, frames (Start, physics and triggers, Update, coroutines, destroys), and the touch.
+// build and Instantiate, frames (Start, physics with bounces and triggers, Update, coroutines, destroys),
+// and the touch.
 // The host only builds the scenes, sets the touch and asks for frames.
 using System;
 using System.Collections;
@@ -93,13 +94,16 @@ namespace UnityEngine
 
         static void Physics()
         {
+            Collider2D[] colliders = Object.FindObjectsOfType<Collider2D>();
             foreach (Rigidbody2D body in Object.FindObjectsOfType<Rigidbody2D>())
             {
                 if (body.isKinematic) continue;
                 body.velocity += Physics2D.gravity * (body.gravityScale * Time.deltaTime);
                 body.transform.position += (Vector3)(body.velocity * Time.deltaTime);
+                foreach (Collider2D a in colliders.Where(c => c.gameObject == body.gameObject && !c.isTrigger))
+                    foreach (Collider2D b in colliders.Where(c => !c.isTrigger && c.GetComponent<Rigidbody2D>() == null))
+                        Physics2D.Collide(body, a, b);
             }
-            Collider2D[] colliders = Object.FindObjectsOfType<Collider2D>();
             var now = new HashSet<(Collider2D, Collider2D)>();
             for (int i = 0; i < colliders.Length; i++)
                 for (int j = i + 1; j < colliders.Length; j++)

@@ -1,5 +1,6 @@
 // Stand-in for Unity's 2D physics (UnityEngine): bodies move by velocity under gravity, colliders are
-// boxes and circles; the frame loop in Engine.cs steps them and raises triggers.
+// boxes and circles, a body's solid collider bounces off solid colliders without a body; the frame loop
+// in Engine.cs steps them and raises triggers.
 using System;
 
 namespace UnityEngine
@@ -17,10 +18,16 @@ namespace UnityEngine
         public void AddForce(Vector2 force, ForceMode2D mode) => velocity += force;
     }
 
+    public class PhysicsMaterial2D : Object
+    {
+        public float bounciness;
+    }
+
     public class Collider2D : Component
     {
         public bool isTrigger;
         public Vector2 offset;
+        public PhysicsMaterial2D sharedMaterial;
 
         public bool IsTouching(Collider2D other) => Physics2D.Overlap(this, other);
 
@@ -67,6 +74,25 @@ namespace UnityEngine
             dx = Math.Max(dx, 0);
             dy = Math.Max(dy, 0);
             return dx * dx + dy * dy < radius * radius;
+        }
+
+        /// <summary>
+        /// Pushes a body's solid collider out of another solid collider along the shallower axis, and turns
+        /// its speed into that surface back, scaled by the larger bounciness of the two colliders.
+        /// </summary>
+        internal static void Collide(Rigidbody2D body, Collider2D a, Collider2D b)
+        {
+            if (!Overlap(a, b)) return;
+            a.Bounds(out Vector2 centerA, out Vector2 halfA);
+            b.Bounds(out Vector2 centerB, out Vector2 halfB);
+            float radius = a.Radius + b.Radius;
+            float px = halfA.x + halfB.x + radius - Math.Abs(centerA.x - centerB.x);
+            float py = halfA.y + halfB.y + radius - Math.Abs(centerA.y - centerB.y);
+            Vector2 normal = px < py ? new Vector2(Math.Sign(centerA.x - centerB.x), 0) : new Vector2(0, Math.Sign(centerA.y - centerB.y));
+            body.transform.position += (Vector3)(normal * Math.Min(px, py));
+            float into = body.velocity.x * normal.x + body.velocity.y * normal.y;
+            float bounciness = Math.Max(a.sharedMaterial?.bounciness ?? 0, b.sharedMaterial?.bounciness ?? 0);
+            if (into < 0) body.velocity -= normal * (into * (1 + bounciness));
         }
     }
 }

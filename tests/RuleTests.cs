@@ -87,35 +87,42 @@ public class RuleTests
         Assert.Equal(0, body.velocity.x);
     }
 
-    /// <summary>How often an earth shot dropped at x 0 falls onto the ground before it breaks.</summary>
-    static int GroundHits(int level)
+    /// <summary>Throws earth steeply from the wand at that level and lets it land until it breaks.</summary>
+    static void Throw(int level)
     {
         Play.Upgrades.earthUpgrade = level;
-        earthMagicController shot = UnityEngine.Object.Instantiate(Play.Character.earthMagic, new Vector3(0, 3, 0), new Quaternion()).GetComponent<earthMagicController>();
-        int falls = 0;
-        for (; Play.Alive(shot) && falls < 5; falls++)
-        {
-            shot.transform.position = new Vector3(0, 3, 0);
-            shot.GetComponent<Rigidbody2D>().velocity = new Vector2();
-            Host.Wait(1);
-        }
-        return falls;
+        Play.Down(-5.5f, 1.5f);
+        Play.Move(-5.8f, -0.8f);
+        Host.Wait(0.4f);
+        Host.Up();
+        earthMagicController boulder = Play.All<earthMagicController>().Single();
+        Assert.True(Play.WaitUntil(() => !Play.Alive(boulder), 6));
+        Host.Wait(4);
     }
 
     [Fact]
     public void EarthShattersFrozenEnemiesAndBouncesByLevel()
     {
         Play.Game(waves: false);
-        enemyController frozen = Play.Enemy(1);
-        enemyController boss = Play.Enemy(-1, Play.Spawner.waves[4].enemyBoss.GetComponent<bossSpawnerController>().bossEnemy.transform);
+        enemyController frozen = Play.Enemy(-1);
+        enemyController boss = Play.Enemy(-3, Play.Spawner.waves[4].enemyBoss.GetComponent<bossSpawnerController>().bossEnemy.transform);
         boss.immunity = boss.GetComponent<statusEffekt>().immunity = magicType.none;
         frozen.GetComponent<statusEffekt>().applyFreeze();
         boss.GetComponent<statusEffekt>().applyFreeze();
-        Assert.Equal(1, GroundHits(1));
+        Throw(1);
         Assert.Equal(100 - 100 / 3 - 20, frozen.currentHealth);
         Assert.Equal(1000 - 500 - 20, boss.currentHealth);
-        Assert.Equal(2, GroundHits(3));
-        Assert.Equal(3, GroundHits(5));
+        UnityEngine.Object.Destroy(frozen.gameObject);
+        UnityEngine.Object.Destroy(boss.gameObject);
+
+        // An enemy near the landings takes the level's earth damage at each one.
+        foreach (var (level, damage, landings) in new[] { (3, 20, 2), (5, 30, 3) })
+        {
+            enemyController enemy = Play.Enemy(0);
+            Throw(level);
+            Assert.Equal(100 - landings * damage, enemy.currentHealth);
+            UnityEngine.Object.Destroy(enemy.gameObject);
+        }
     }
 
     [Fact]
