@@ -95,14 +95,14 @@ namespace UnityEngine
         static void Physics()
         {
             Collider2D[] colliders = Object.FindObjectsOfType<Collider2D>();
+            Collider2D[] walls = colliders.Where(c => !c.isTrigger && c.GetComponent<Rigidbody2D>() == null).ToArray();
             foreach (Rigidbody2D body in Object.FindObjectsOfType<Rigidbody2D>())
             {
                 if (body.isKinematic) continue;
                 body.velocity += Physics2D.gravity * (body.gravityScale * Time.deltaTime);
                 body.transform.position += (Vector3)(body.velocity * Time.deltaTime);
-                foreach (Collider2D a in colliders.Where(c => c.gameObject == body.gameObject && !c.isTrigger))
-                    foreach (Collider2D b in colliders.Where(c => !c.isTrigger && c.GetComponent<Rigidbody2D>() == null))
-                        Physics2D.Collide(body, a, b);
+                foreach (Collider2D solid in body.gameObject.components.OfType<Collider2D>().Where(c => !c.isTrigger))
+                    foreach (Collider2D wall in walls) Physics2D.Collide(body, solid, wall);
             }
             var now = new HashSet<(Collider2D, Collider2D)>();
             for (int i = 0; i < colliders.Length; i++)
