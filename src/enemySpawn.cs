@@ -84,10 +84,9 @@ public class enemySpawn : MonoBehaviour
             
         }
 
-        // Sets waveActive false and restarts the cooldown on every frame that has enemies.
+        // Restarts the cooldown on every frame that has enemies.
         if (GameObject.FindGameObjectsWithTag("Enemy").Length != 0)
         {
-            waveActive = false;
             waveEnded = Time.time;
         }
     }
@@ -177,9 +176,14 @@ public class enemySpawn : MonoBehaviour
             yield return new WaitForSeconds(UnityEngine.Random.Range(_wave.minWait, _wave.maxWait + 1));
         }
 
-        // Runs after every wave, boss or not, so gameMusic.start is also called on normal waves.
-        bossMusic.stop(STOP_MODE.ALLOWFADEOUT);
-        gameMusic.start();
+        // After a boss wave, the boss music plays on until the boss is dead.
+        if (_wave.bossWave)
+        {
+            while (Array.Exists(FindObjectsOfType<enemyController>(), enemy => enemy.isBossEnemy)) yield return null;
+            bossMusic.stop(STOP_MODE.ALLOWFADEOUT);
+            gameMusic.start();
+        }
+        waveActive = false;
 
     }
 }

@@ -224,13 +224,15 @@ public class JobTests
     public void AnEnemyInTheDeathZoneIsGoneAndTheNextWaveComes()
     {
         Play.Game();
-        Play.Spawner.waves[0].count = 1;
+        (Play.Spawner.waves[0].count, Play.Spawner.waves[0].minWait, Play.Spawner.waves[0].maxWait) = (1, 8, 8);
         Assert.True(Play.WaitUntil(() => Play.All<enemyController>().Length == 1, 6));
         enemyController enemy = Play.All<enemyController>().Single();
         enemy.transform.position = new Vector3(11, 1.5f, 0);
         Host.Wait(0.1f);
         Assert.Empty(GameObject.FindGameObjectsWithTag("Enemy"));
-        Assert.True(Play.WaitUntil(() => Play.Spawner.waveCount == 2 && Play.All<enemyController>().Length > 0, 10));
+        // The next wave waits for this one to end its pause after the last group, longer than the cooldown.
+        Assert.False(Play.WaitUntil(() => Play.Spawner.waveCount == 2, 9));
+        Assert.True(Play.WaitUntil(() => Play.Spawner.waveCount == 2 && Play.All<enemyController>().Length > 0, 2));
     }
 
     [Fact]
