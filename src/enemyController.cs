@@ -130,11 +130,12 @@ public class enemyController : MonoBehaviour
     }
 
     /// <summary>
-    /// Immune damage is ignored completely, with no health change and no slider update.
+    /// Immune damage, and damage to an enemy already dead, is ignored completely, with no health change
+    /// and no slider update.
     /// </summary>
     public void addDamage(int damage, magicType magic)
     {
-        if (magic != immunity)
+        if (magic != immunity && currentHealth > 0)
         {
             currentHealth -= damage;
             healthSlider.value = currentHealth;
@@ -147,7 +148,7 @@ public class enemyController : MonoBehaviour
     
     public void addDamage(double damage, magicType magic)
     {
-        if (magic != immunity)
+        if (magic != immunity && currentHealth > 0)
         {
             // Fractional damage is rounded to the nearest int before it is subtracted.
             currentHealth -= Mathf.RoundToInt((float)damage);
@@ -160,8 +161,8 @@ public class enemyController : MonoBehaviour
     }
 
     /// <summary>
-    /// Gold is added before Destroy; Destroy takes effect at end of frame, so further hits in the
-    /// same frame can call die again.
+    /// Gold is added before Destroy; Destroy takes effect at end of frame, and further hits in the
+    /// same frame are ignored, as health is already down.
     /// </summary>
     void die()
     {
