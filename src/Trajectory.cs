@@ -18,7 +18,7 @@ public class Trajectory : MonoBehaviour
         dots = new GameObject[dotsNumber];
         for (int i = 0; i < dotsNumber; i++)
         {
-            dots[i] = Instantiate(dotPrefab, transform.position, Quaternion.Euler(new Vector3(0, 0, 0)));
+            dots[i] = Instantiate(dotPrefab, transform.position, Quaternion.identity);
             dots[i].transform.SetParent(transform);
         }
     }

@@ -23,7 +23,7 @@ public class bossSpawnerController : MonoBehaviour
     private void Awake() {
 
         // The boss spawns 1.5 units above the spawner, unrotated.
-        Instantiate(bossEnemy, new Vector3(transform.position.x, transform.position.y + 1.5f, transform.position.z), Quaternion.Euler (new Vector3(0, 0, 0)));
+        Instantiate(bossEnemy, new Vector3(transform.position.x, transform.position.y + 1.5f, transform.position.z), Quaternion.identity);
 
     }
 

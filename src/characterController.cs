@@ -249,13 +249,13 @@ public class characterController : MonoBehaviour
     void UseIceMagic(){
 
         iceCooldown.GetComponent<CDIceMagic>().UseSpell();
-        Instantiate(iceMagic, magicWand.position, Quaternion.Euler (new Vector3(0, 0, 0)));
+        Instantiate(iceMagic, magicWand.position, Quaternion.identity);
 
     }
 
     void UseEarthMagic(){
         earthCooldown.GetComponent<CDEarthMagic>().UseSpell();
-        Instantiate(earthMagic, magicWand.position, Quaternion.Euler (new Vector3(0, 0, 0)));
+        Instantiate(earthMagic, magicWand.position, Quaternion.identity);
 
 
 

@@ -105,7 +105,7 @@ public class earthMagicController : MonoBehaviour
                         if (enemy.gameObject.GetComponent<statusEffekt>().freeze == true)
                         {
                             
-                            Instantiate(shatterParticle, enemy.gameObject.GetComponent<Transform>().position, Quaternion.Euler(new Vector3(0, 0, 0)));
+                            Instantiate(shatterParticle, enemy.gameObject.GetComponent<Transform>().position, Quaternion.identity);
                             
                             if (enemy.gameObject.GetComponent<enemyController>().isBossEnemy)
                             {
@@ -120,7 +120,7 @@ public class earthMagicController : MonoBehaviour
                                 enemy.gameObject.GetComponent<enemyController>().maxHealth / 3, magicType.earthMagic);
                         }
                     }
-                    Instantiate(impactParticle, enemy.gameObject.GetComponent<Transform>().position, Quaternion.Euler(new Vector3(0,0,0)));
+                    Instantiate(impactParticle, enemy.gameObject.GetComponent<Transform>().position, Quaternion.identity);
                         // At level 5 the damage is earthDmg * 1.5, a double, rounded by addDamage;
                         // earthDmg 10 gives 15.
                         enemy.gameObject.GetComponent<enemyController>().addDamage(earthDmg * 1.5, magicType.earthMagic);
@@ -160,9 +160,9 @@ public class earthMagicController : MonoBehaviour
                                     enemy.gameObject.GetComponent<enemyController>().maxHealth / 3, magicType.earthMagic);
                             }
                             
-                            Instantiate(shatterParticle, enemy.gameObject.GetComponent<Transform>().position, Quaternion.Euler(new Vector3(0, 0, 0)));
+                            Instantiate(shatterParticle, enemy.gameObject.GetComponent<Transform>().position, Quaternion.identity);
                         }
-                        Instantiate(impactParticle, enemy.gameObject.GetComponent<Transform>().position, Quaternion.Euler(new Vector3(0,0,0)));
+                        Instantiate(impactParticle, enemy.gameObject.GetComponent<Transform>().position, Quaternion.identity);
                         enemy.gameObject.GetComponent<statusEffekt>().hitByEarthMagic();
                         // Level 4 raises the multiplier to 1.5; level 3 keeps base damage but
                         // gains the bounce.
@@ -202,7 +202,7 @@ public class earthMagicController : MonoBehaviour
                         if (enemy.gameObject.GetComponent<statusEffekt>().freeze)
                         {
     
-                            Instantiate(shatterParticle, enemy.gameObject.GetComponent<Transform>().position, Quaternion.Euler(new Vector3(0, 0, 0)));
+                            Instantiate(shatterParticle, enemy.gameObject.GetComponent<Transform>().position, Quaternion.identity);
                             
                             if (enemy.gameObject.GetComponent<enemyController>().isBossEnemy)
                             {
@@ -213,7 +213,7 @@ public class earthMagicController : MonoBehaviour
                                     enemy.gameObject.GetComponent<enemyController>().maxHealth / 3, magicType.earthMagic);
                             }
                         }
-                        Instantiate(impactParticle, enemy.gameObject.GetComponent<Transform>().position, Quaternion.Euler(new Vector3(0,0,0)));
+                        Instantiate(impactParticle, enemy.gameObject.GetComponent<Transform>().position, Quaternion.identity);
                         enemy.gameObject.GetComponent<statusEffekt>().hitByEarthMagic();
                         // Level 2 gives earthDmg * 1.25, so earthDmg 10 gives 12.5, which
                         // RoundToInt rounds to 12 (banker's rounding to even).

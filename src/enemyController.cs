@@ -124,7 +124,7 @@ public class enemyController : MonoBehaviour
 
         if (gameObject.GetComponent<statusEffekt>().freeze == true)
         {
-            rb.velocity = new Vector2(0, 0);
+            rb.velocity = Vector2.zero;
         }
         
     }

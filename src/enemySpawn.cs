@@ -70,7 +70,7 @@ public class enemySpawn : MonoBehaviour
         {
         
             RuntimeManager.PlayOneShot(newWaveSound);
-            Instantiate(text, new Vector2(0, 0), Quaternion.Euler(new Vector3(0,0,0)));
+            Instantiate(text, Vector2.zero, Quaternion.identity);
             // waves must hold at least 11 entries, or this index throws.
             if(waveCount > 9){
             StartCoroutine(SpawnWave(waves[10]));
@@ -117,7 +117,7 @@ public class enemySpawn : MonoBehaviour
             bossMusic.start();
             Instantiate(_wave.enemyBoss,
                 new Vector3(transform.position.x, transform.position.y + 1.5f, transform.position.z),
-                Quaternion.Euler(new Vector3(0, 0, 0)));
+                Quaternion.identity);
         }
 
         while (_wave.enemiesSpawned < _wave.count)
@@ -134,11 +134,11 @@ public class enemySpawn : MonoBehaviour
                 {
                     if (UnityEngine.Random.Range(0f, 1f) < _wave.immunityChance)
                     {
-                        Instantiate(_wave.immunNormal, enemySpawnPoint.position, Quaternion.Euler(new Vector3(0, 0, 0)));
+                        Instantiate(_wave.immunNormal, enemySpawnPoint.position, Quaternion.identity);
                     }
                     else
                     {
-                        Instantiate(_wave.enemyNormal, enemySpawnPoint.position, Quaternion.Euler(new Vector3(0, 0, 0)));
+                        Instantiate(_wave.enemyNormal, enemySpawnPoint.position, Quaternion.identity);
                     }
                 // enemiesSpawned counts weight, not enemies (small 1, normal 2, big 4), so count
                 // is a weight budget and can be exceeded.
@@ -148,11 +148,11 @@ public class enemySpawn : MonoBehaviour
                 {
                     if (UnityEngine.Random.Range(0f, 1f) < _wave.immunityChance)
                     {
-                        Instantiate(_wave.immunSmall, enemySpawnPoint.position - new Vector3(0,1,0), Quaternion.Euler(new Vector3(0, 0, 0)));
+                        Instantiate(_wave.immunSmall, enemySpawnPoint.position - Vector3.up, Quaternion.identity);
                     }
                     else
                     {
-                        Instantiate(_wave.enemySmall, enemySpawnPoint.position- new Vector3(0,1,0), Quaternion.Euler(new Vector3(0, 0, 0)));
+                        Instantiate(_wave.enemySmall, enemySpawnPoint.position- Vector3.up, Quaternion.identity);
                     }
                     _wave.enemiesSpawned += 1;
                 }
@@ -160,11 +160,11 @@ public class enemySpawn : MonoBehaviour
                 {
                    if (UnityEngine.Random.Range(0f, 1f) < _wave.immunityChance)
                    {
-                       Instantiate(_wave.immunBig, enemySpawnPoint.position + new Vector3(0,1,0), Quaternion.Euler(new Vector3(0, 0, 0)));
+                       Instantiate(_wave.immunBig, enemySpawnPoint.position + Vector3.up, Quaternion.identity);
                    }
                    else
                    {
-                Instantiate(_wave.enemyBig, enemySpawnPoint.position + new Vector3(0,1,0), Quaternion.Euler(new Vector3(0, 0, 0)));
+                Instantiate(_wave.enemyBig, enemySpawnPoint.position + Vector3.up, Quaternion.identity);
                    }
 
                    _wave.enemiesSpawned += 4;

@@ -34,7 +34,7 @@ public class iceMagicController : MonoBehaviour
     {
         myRB = GetComponent<Rigidbody2D>();
         // Launched rightward once at spawn with a fixed impulse.
-        myRB.AddForce(new Vector2(1, 0) * magicSpeed, ForceMode2D.Impulse);
+        myRB.AddForce(Vector2.right * magicSpeed, ForceMode2D.Impulse);
         magicUpgrades = GameObject.Find("magicUpgrades");
         
         
@@ -49,7 +49,7 @@ public class iceMagicController : MonoBehaviour
         // while the explosion animation plays.
         if(Input.GetTouch(0).phase == TouchPhase.Ended && dmgApplied == false){
             dmgApplied = true;
-            myRB.velocity = new Vector2(0, 0);
+            myRB.velocity = Vector2.zero;
             enemies = GameObject.FindGameObjectsWithTag("Enemy");
             foreach(GameObject enemy in enemies)
             {

@@ -104,6 +104,8 @@ namespace UnityEngine
     {
         public float x, y;
         public Vector2(float x, float y) { this.x = x; this.y = y; }
+        public static Vector2 zero => new Vector2();
+        public static Vector2 right => new Vector2(1, 0);
         float length => (float)Math.Sqrt(x * x + y * y);
         public Vector2 normalized => length > 1e-5f ? this * (1 / length) : new Vector2();
         public static float Distance(Vector2 a, Vector2 b) => (a - b).length;
@@ -121,6 +123,7 @@ namespace UnityEngine
         public float x, y, z;
         public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
         public static Vector3 zero => new Vector3();
+        public static Vector3 up => new Vector3(0, 1, 0);
         public static Vector3 forward => new Vector3(0, 0, 1);
         public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
         public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
@@ -131,6 +134,7 @@ namespace UnityEngine
     public struct Quaternion
     {
         public Vector3 eulerAngles;
+        public static Quaternion identity => new Quaternion();
         public static Quaternion Euler(Vector3 euler) => new Quaternion { eulerAngles = euler };
         public static Quaternion AngleAxis(float angle, Vector3 axis) => Euler(new Vector3(axis.x * angle, axis.y * angle, axis.z * angle));
     }
