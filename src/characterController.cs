@@ -33,8 +33,6 @@ public class characterController : MonoBehaviour
     Vector2 startPos, endPos, direction;
 
     Vector2 realStart;
-    Vector2 actPos;
-    Vector2 actPos2;
     public float throwForce;
     public float fireTapLength;
     public Quaternion airRotation;
@@ -47,7 +45,6 @@ public class characterController : MonoBehaviour
     public float swipeLength;
     public bool earthMagicActive;
     public float earthMagicForce;
-    Vector2 earthDirection;
     private GameObject iceCooldown;
     private GameObject airCooldown;
     private GameObject earthCooldown;

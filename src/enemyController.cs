@@ -26,7 +26,6 @@ public class enemyController : MonoBehaviour
     public Slider healthSlider;
     
     private enemySpawn spawner;
-    private magicType magicType;
 
     public magicType immunity;
 
@@ -60,9 +59,8 @@ public class enemyController : MonoBehaviour
         }
 
         print(immunity);
-        // Cast to int because value 0 of magicType is unnamed here; it gets the same tint as
-        // fireMagic.
-        if ((int)immunity == 0)
+        // airMagic gets the same tint as fireMagic.
+        if (immunity == magicType.airMagic)
         {
             // Child path 0 then 2 must exist in the prefab, or this throws.
             gameObject.transform.GetChild(0).GetChild(2).gameObject.GetComponent<Renderer>().material.color = new Color(0.4627451f, 1f, 0.694117676f);

@@ -5,13 +5,11 @@ public class fireMagicController : MonoBehaviour
 {
     public int fireDmg;
     public float tickrate;
-    private float fireRange;
 
     GameObject[] enemies;
     float lastDmg;
     Collider2D collider;
 
-    float width;
 
     GameObject character;
 

@@ -17,8 +17,6 @@ public class iceMagicController : MonoBehaviour
 
     public GameObject iceField;
 
-    Animator anim;
-
     private bool dmgApplied;
     
 

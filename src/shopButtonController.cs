@@ -12,7 +12,6 @@ using TMPro;
 public class shopButtonController : MonoBehaviour, ISelectHandler, IDeselectHandler
 {
    
-    Button button;
     public enum status{locked, selectable, obtained}
     public status buttonStatus;
     GameObject shop;

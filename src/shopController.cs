@@ -14,7 +14,6 @@ public class shopController : MonoBehaviour
 {
 
 
-    GameObject selectButton;
     GameObject description;
 
 
