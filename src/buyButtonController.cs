@@ -3,7 +3,7 @@ using UnityEngine.UI;
 
 public class buyButtonController : MonoBehaviour
 {
-    GameObject magicUpgrade;
+    GameObject magicUpgrades;
 
     int upgradeCost;
 
@@ -12,7 +12,7 @@ public class buyButtonController : MonoBehaviour
 
     void Awake()
     {
-        magicUpgrade = GameObject.Find("magicUpgrades");
+        magicUpgrades = GameObject.Find("magicUpgrades");
     }
 
     // Update is called once per frame
@@ -31,7 +31,7 @@ public class buyButtonController : MonoBehaviour
     public void checkCosts(){
         // Equal money still counts as affordable. Locking happens only when the cost is strictly
         // higher.
-        if(upgradeCost > magicUpgrade.GetComponent<magicUpgrades>().currentMoney){
+        if(upgradeCost > magicUpgrades.GetComponent<magicUpgrades>().currentMoney){
             setInactive();
         }
     }

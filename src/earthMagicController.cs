@@ -28,7 +28,7 @@ public class earthMagicController : MonoBehaviour
     private int bounceCount;
     private GameObject magicUpgrades;
     
-    private GameObject magicwand;
+    private GameObject magicWand;
     
     [HideInInspector]
     
@@ -43,7 +43,7 @@ public class earthMagicController : MonoBehaviour
     {
         // Looked up in Start, not Awake, so onDragStart needs Start to have run before the first
         // touch is handled.
-        magicwand = GameObject.Find("magic wand");
+        magicWand = GameObject.Find("magic wand");
     }
 
     private void Awake()
@@ -96,35 +96,34 @@ public class earthMagicController : MonoBehaviour
                 enemies = GameObject.FindGameObjectsWithTag("Enemy");
                 foreach(GameObject enemy in enemies)
                 {
-                    Collider2D boxer = enemy.GetComponent<Collider2D>();
                     // Strict bounds: an enemy exactly 5 units away on x is not hit. Only x is
                     // compared, so height does not matter.
                     if (enemy.transform.position.x > gameObject.transform.position.x - 5 && enemy.transform.position.x < gameObject.transform.position.x + 5)
                     {
                         // A frozen enemy also shatters, on top of the normal impact damage below.
-                        if (enemy.gameObject.GetComponent<statusEffekt>().freeze == true)
+                        if (enemy.GetComponent<statusEffekt>().freeze == true)
                         {
                             
-                            Instantiate(shatterParticle, enemy.gameObject.GetComponent<Transform>().position, Quaternion.identity);
+                            Instantiate(shatterParticle, enemy.transform.position, Quaternion.identity);
                             
-                            if (enemy.gameObject.GetComponent<enemyController>().isBossEnemy)
+                            if (enemy.GetComponent<enemyController>().isBossEnemy)
                             {
                                 // Bosses take a flat 500 here instead of a third of their maximum
                                 // health.
-                                enemy.gameObject.GetComponent<enemyController>().addDamage(500, magicType.earthMagic);
+                                enemy.GetComponent<enemyController>().addDamage(500, magicType.earthMagic);
                             }
                             else
                             {
                             // Integer division: maxHealth 100 gives 33.
-                            enemy.gameObject.GetComponent<enemyController>().addDamage(
-                                enemy.gameObject.GetComponent<enemyController>().maxHealth / 3, magicType.earthMagic);
+                            enemy.GetComponent<enemyController>().addDamage(
+                                enemy.GetComponent<enemyController>().maxHealth / 3, magicType.earthMagic);
                         }
                     }
-                    Instantiate(impactParticle, enemy.gameObject.GetComponent<Transform>().position, Quaternion.identity);
+                    Instantiate(impactParticle, enemy.transform.position, Quaternion.identity);
                         // At level 5 the damage is earthDmg * 1.5, a double, rounded by addDamage;
                         // earthDmg 10 gives 15.
-                        enemy.gameObject.GetComponent<enemyController>().addDamage(earthDmg * 1.5, magicType.earthMagic);
-                        enemy.gameObject.GetComponent<statusEffekt>().hitByEarthMagic();
+                        enemy.GetComponent<enemyController>().addDamage(earthDmg * 1.5, magicType.earthMagic);
+                        enemy.GetComponent<statusEffekt>().hitByEarthMagic();
                     }
                 }
                 // bounceCount starts at 0, so the third ground hit destroys the projectile.
@@ -145,34 +144,33 @@ public class earthMagicController : MonoBehaviour
                 enemies = GameObject.FindGameObjectsWithTag("Enemy");
                 foreach(GameObject enemy in enemies)
                 {
-                    Collider2D boxer = enemy.GetComponent<Collider2D>();
                     if (enemy.transform.position.x > gameObject.transform.position.x - 5 && enemy.transform.position.x < gameObject.transform.position.x + 5)
                     {
-                        if (enemy.gameObject.GetComponent<statusEffekt>().freeze)
+                        if (enemy.GetComponent<statusEffekt>().freeze)
                         {
-                            if (enemy.gameObject.GetComponent<enemyController>().isBossEnemy)
+                            if (enemy.GetComponent<enemyController>().isBossEnemy)
                             {
-                                enemy.gameObject.GetComponent<enemyController>().addDamage(500, magicType.earthMagic);
+                                enemy.GetComponent<enemyController>().addDamage(500, magicType.earthMagic);
                             }
                             else
                             {
-                                enemy.gameObject.GetComponent<enemyController>().addDamage(
-                                    enemy.gameObject.GetComponent<enemyController>().maxHealth / 3, magicType.earthMagic);
+                                enemy.GetComponent<enemyController>().addDamage(
+                                    enemy.GetComponent<enemyController>().maxHealth / 3, magicType.earthMagic);
                             }
                             
-                            Instantiate(shatterParticle, enemy.gameObject.GetComponent<Transform>().position, Quaternion.identity);
+                            Instantiate(shatterParticle, enemy.transform.position, Quaternion.identity);
                         }
-                        Instantiate(impactParticle, enemy.gameObject.GetComponent<Transform>().position, Quaternion.identity);
-                        enemy.gameObject.GetComponent<statusEffekt>().hitByEarthMagic();
+                        Instantiate(impactParticle, enemy.transform.position, Quaternion.identity);
+                        enemy.GetComponent<statusEffekt>().hitByEarthMagic();
                         // Level 4 raises the multiplier to 1.5; level 3 keeps base damage but
                         // gains the bounce.
                         if (magicUpgrades.GetComponent<magicUpgrades>().earthUpgrade >= 4)
                         {
-                            enemy.gameObject.GetComponent<enemyController>().addDamage(earthDmg * 1.5, magicType.earthMagic);
+                            enemy.GetComponent<enemyController>().addDamage(earthDmg * 1.5, magicType.earthMagic);
                         }
                         else
                         {
-                            enemy.gameObject.GetComponent<enemyController>().addDamage(earthDmg, magicType.earthMagic);
+                            enemy.GetComponent<enemyController>().addDamage(earthDmg, magicType.earthMagic);
                         }
                     }
                 }
@@ -196,34 +194,33 @@ public class earthMagicController : MonoBehaviour
                 enemies = GameObject.FindGameObjectsWithTag("Enemy");
                 foreach(GameObject enemy in enemies)
                 {
-                    Collider2D boxer = enemy.GetComponent<Collider2D>();
                     if (enemy.transform.position.x > gameObject.transform.position.x - 5 && enemy.transform.position.x < gameObject.transform.position.x + 5)
                     {
-                        if (enemy.gameObject.GetComponent<statusEffekt>().freeze)
+                        if (enemy.GetComponent<statusEffekt>().freeze)
                         {
     
-                            Instantiate(shatterParticle, enemy.gameObject.GetComponent<Transform>().position, Quaternion.identity);
+                            Instantiate(shatterParticle, enemy.transform.position, Quaternion.identity);
                             
-                            if (enemy.gameObject.GetComponent<enemyController>().isBossEnemy)
+                            if (enemy.GetComponent<enemyController>().isBossEnemy)
                             {
-                                enemy.gameObject.GetComponent<enemyController>().addDamage(500, magicType.earthMagic);
+                                enemy.GetComponent<enemyController>().addDamage(500, magicType.earthMagic);
                             }
                             else{
-                                enemy.gameObject.GetComponent<enemyController>().addDamage(
-                                    enemy.gameObject.GetComponent<enemyController>().maxHealth / 3, magicType.earthMagic);
+                                enemy.GetComponent<enemyController>().addDamage(
+                                    enemy.GetComponent<enemyController>().maxHealth / 3, magicType.earthMagic);
                             }
                         }
-                        Instantiate(impactParticle, enemy.gameObject.GetComponent<Transform>().position, Quaternion.identity);
-                        enemy.gameObject.GetComponent<statusEffekt>().hitByEarthMagic();
+                        Instantiate(impactParticle, enemy.transform.position, Quaternion.identity);
+                        enemy.GetComponent<statusEffekt>().hitByEarthMagic();
                         // Level 2 gives earthDmg * 1.25, so earthDmg 10 gives 12.5, which
                         // RoundToInt rounds to 12 (banker's rounding to even).
                         if (magicUpgrades.GetComponent<magicUpgrades>().earthUpgrade >= 2)
                         {
-                            enemy.gameObject.GetComponent<enemyController>().addDamage(earthDmg * 1.25, magicType.earthMagic);
+                            enemy.GetComponent<enemyController>().addDamage(earthDmg * 1.25, magicType.earthMagic);
                         }
                         else
                         {
-                            enemy.gameObject.GetComponent<enemyController>().addDamage(earthDmg, magicType.earthMagic);
+                            enemy.GetComponent<enemyController>().addDamage(earthDmg, magicType.earthMagic);
                         }
                     }
                 }
@@ -257,7 +254,7 @@ public class earthMagicController : MonoBehaviour
         if (!earthMagicShot)
         {
             DeactivateRb();
-            startPoint = magicwand.transform.position;
+            startPoint = magicWand.transform.position;
             trajectory.prepareDots();
             trajectory.ShowDots();
         }

@@ -71,27 +71,27 @@ public class fireMagicController : MonoBehaviour
             enemies = GameObject.FindGameObjectsWithTag("Enemy");
             foreach(GameObject enemy in enemies)
             {
-                Collider2D boxer = enemy.GetComponent<Collider2D>();
-                if (collider.IsTouching(boxer))
+                Collider2D enemyCollider = enemy.GetComponent<Collider2D>();
+                if (collider.IsTouching(enemyCollider))
                 {
-                    enemy.gameObject.GetComponent<statusEffekt>().hitByFireMagic();
+                    enemy.GetComponent<statusEffekt>().hitByFireMagic();
                     RuntimeManager.PlayOneShot(hitByFireSound);
                     // Multipliers by fire upgrade level: 1x, 1.5x from 2, 2x from 4, 2.5x from 5.
                     if (magicUpgrades.GetComponent<magicUpgrades>().fireUpgrade >= 5)
                     {
-                        enemy.gameObject.GetComponent<enemyController>().addDamage(fireDmg * 2.5, magicType.fireMagic);
+                        enemy.GetComponent<enemyController>().addDamage(fireDmg * 2.5, magicType.fireMagic);
                     }
                     else if (magicUpgrades.GetComponent<magicUpgrades>().fireUpgrade >= 4)
                     {
-                        enemy.gameObject.GetComponent<enemyController>().addDamage(fireDmg * 2, magicType.fireMagic);
+                        enemy.GetComponent<enemyController>().addDamage(fireDmg * 2, magicType.fireMagic);
                     }
                     else if (magicUpgrades.GetComponent<magicUpgrades>().fireUpgrade >= 2)
                     {
-                        enemy.gameObject.GetComponent<enemyController>().addDamage(fireDmg * 1.5, magicType.fireMagic);
+                        enemy.GetComponent<enemyController>().addDamage(fireDmg * 1.5, magicType.fireMagic);
                     }
                     else
                     {
-                        enemy.gameObject.GetComponent<enemyController>().addDamage(fireDmg, magicType.fireMagic);
+                        enemy.GetComponent<enemyController>().addDamage(fireDmg, magicType.fireMagic);
                     }
 
                     

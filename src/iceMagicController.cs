@@ -51,19 +51,19 @@ public class iceMagicController : MonoBehaviour
             enemies = GameObject.FindGameObjectsWithTag("Enemy");
             foreach(GameObject enemy in enemies)
             {
-                Collider2D boxer = enemy.GetComponent<Collider2D>();
+                Collider2D enemyCollider = enemy.GetComponent<Collider2D>();
                 Collider2D collider = GetComponent<Collider2D>();
-                if (boxer.IsTouching(collider))
+                if (enemyCollider.IsTouching(collider))
                 {
                     // Level 5 freezes instead of slowing, so earth shatter can then hit these
                     // enemies.
                     if (magicUpgrades.GetComponent<magicUpgrades>().iceUpgrade >= 5)
                     {
-                        enemy.gameObject.GetComponent<statusEffekt>().applyFreeze();
+                        enemy.GetComponent<statusEffekt>().applyFreeze();
                     }
                     else
                     {
-                        enemy.gameObject.GetComponent<statusEffekt>().hitByIceMagic();
+                        enemy.GetComponent<statusEffekt>().hitByIceMagic();
                     }
                     enemy.GetComponent<enemyController>().addDamage(iceDmg, magicType.iceMagic);
                 }

@@ -125,7 +125,7 @@ public class shopButtonController : MonoBehaviour, ISelectHandler, IDeselectHand
         }else if(buttonStatus == status.obtained){
             obtainButton.GetComponent<Button>().interactable = false;
         }
-        shop.GetComponent<shopController>().changeSelectedButton(gameObject.GetComponent<shopButtonController>());
+        shop.GetComponent<shopController>().changeSelectedButton(this);
     }
 
     

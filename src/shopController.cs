@@ -135,13 +135,13 @@ public class shopController : MonoBehaviour
         
         // Element is matched by the tile's GameObject name; any other name charges money without
         // raising an element upgrade.
-        if((selectedButton.name == "air")){
+        if(selectedButton.name == "air"){
             magicUpgrades.GetComponent<magicUpgrades>().airUpgrade ++;
-        }else if((selectedButton.name == "fire")){
+        }else if(selectedButton.name == "fire"){
             magicUpgrades.GetComponent<magicUpgrades>().fireUpgrade ++;
-        }else if((selectedButton.name == "earth")){
+        }else if(selectedButton.name == "earth"){
             magicUpgrades.GetComponent<magicUpgrades>().earthUpgrade ++;
-        }else if((selectedButton.name == "ice")){
+        }else if(selectedButton.name == "ice"){
             magicUpgrades.GetComponent<magicUpgrades>().iceUpgrade ++;
         }
         
