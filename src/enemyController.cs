@@ -128,8 +128,8 @@ public class enemyController : MonoBehaviour
     }
 
     /// <summary>
-    /// Immune damage, and damage to an enemy already dead, is ignored completely, with no health change
-    /// and no slider update.
+    /// Immune damage, and damage to an enemy already dead, is ignored completely, with no health
+    /// change and no slider update.
     /// </summary>
     public void addDamage(int damage, magicType magic)
     {
