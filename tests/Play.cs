@@ -33,7 +33,7 @@ static class Play
     /// <summary>An enemy from the spawner's prefab at x, as the spawner makes them, after its first frame.</summary>
     public static enemyController Enemy(float x, Transform prefab = null)
     {
-        Transform enemy = UnityEngine.Object.Instantiate(prefab ?? Spawner.waves[0].enemyNormal, new Vector3(x, 1.5f, 0), new Quaternion());
+        Transform enemy = UnityEngine.Object.Instantiate(prefab ?? Spawner.waves[0].enemyNormal, new Vector3(x, 1.5f, 0), Quaternion.identity);
         Host.Wait(0.02f);
         return enemy.GetComponent<enemyController>();
     }
